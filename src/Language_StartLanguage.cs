@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SocialPlatforms;
+using ZalveTiaLib.Asets.ZalveTiaLib.PopUp;
+
+/// <summary>
+/// Caption for the language selection screen.
+/// </summary>
+public class Language_StartLanguage : LanguageBase {
+	public Text chooseLanguage;
+
+	protected override void SetList() {
+		Inicijalizacija();
+		listTextStructura.Add (new TextSturuktua(chooseLanguage));
+	}
+
+	public override void OnLanguageChange() {
+		SetFont();
+
+		if (LanguageManager.chosenLanguage == "_ar") {
+			// In Arabic this text is wrapped to the label but not passed through FixArabic.
+			chooseLanguage.text = GlobalVariables.SplitRowsManuely (LanguageManager.chooseLanguage, chooseLanguage.gameObject.GetComponent<RectTransform> ().rect.size, chooseLanguage);
+		} else {
+			Debug.Log (LanguageManager.language);
+			chooseLanguage.text = LanguageManager.chooseLanguage;
+		}
+
+	}
+
+}
