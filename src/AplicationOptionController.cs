@@ -85,6 +85,7 @@ public class AplicationOptionController : MonoBehaviour
 
 	public void RateApp ()
 	{
+		Application.OpenURL ("market://details?id=" + AndroidNativeFunctions.GetAppInfo ().packageName);
 	}
 
 	public void SetName (Text txtName)

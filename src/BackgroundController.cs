@@ -12,9 +12,9 @@ public class BackgroundController : MonoBehaviour {
 	{
     		animator = transform.parent.GetComponent<Animator>();
 		//for first time load va 0 bundle
-		imageLeft.sprite = AssetsController.Instance.bundleForLocalBackgrounds.LoadAllAssets<Sprite>()[0];
+		imageLeft.sprite = AssetController.Instance.bundleForLocalBackgrounds.LoadAllAssets<Sprite>()[0];
 		if (!singleImage)
-			imageRight.sprite = AssetsController.Instance.bundleForLocalBackgrounds.LoadAllAssets<Sprite>()[1];
+			imageRight.sprite = AssetController.Instance.bundleForLocalBackgrounds.LoadAllAssets<Sprite>()[1];
 	}
 
     public void SetPrologue(int status) {

@@ -110,6 +110,8 @@ public class GeneralSettings : MonoBehaviour
             //Create a reference to this instance
             Instance = this;
 
+            GlobalVariables.SetStoryBook();
+
             System.GC.Collect();
 
             //Specify that the target frame rate is 45 frames
