@@ -24,6 +24,11 @@ public class LanguageManager : MonoBehaviour
 		Instance = this;
 	}
 
+	void Start()
+	{
+		SetChangeLanguageSceneMenu(GlobalVariables.playerLanguage);
+	}
+
 	/// <summary>
 	/// Loads the language's captions, saves the choice and shows it on every open screen.
 	/// </summary>

@@ -123,7 +123,7 @@ namespace UnityEngine
     {
         public static void Log(object message) => Write(LogType.Log, message);
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+        public static void LogException(Exception exception) => Write(LogType.Exception, exception.ToString(), exception.StackTrace);
 
         static void Write(LogType type, object message, string stackTrace = "")
         {

@@ -29,7 +29,7 @@ namespace UnityEngine
             ((target as Component)?.gameObject ?? target as GameObject).transform.root.gameObject.keep = true;
 
         public static Object[] FindObjectsOfType(Type type) =>
-            EngineHost.Live().SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
+            EngineHost.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
     }
 
@@ -85,14 +85,14 @@ namespace UnityEngine
                 mb.Message(methodName, value == null ? Array.Empty<object>() : new[] { value });
         }
 
-        /// <summary>Finds an active object by name, or by path "A/B/C" starting at an object named A.</summary>
+        /// <summary>Finds an active object by name, or by path "A/B/C" below an active object named A.</summary>
         public static GameObject Find(string name)
         {
             string[] parts = name.TrimStart('/').Split('/');
             foreach (GameObject go in EngineHost.Live().Where(g => g.activeInHierarchy && g.name == parts[0]))
             {
                 Transform t = parts.Length == 1 ? go.transform : go.transform.Find(string.Join("/", parts.Skip(1)));
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                if (t != null) return t.gameObject;
             }
             return null;
         }
@@ -252,6 +252,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static List<GameObject> built;
+        static bool appStarted;
         internal static string pendingScene;
         internal static AsyncOperation pendingAsync;
 
@@ -377,6 +378,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             foreach (MonoBehaviour mb in Running().Where(m => !m.started).ToList())
                 if (Runs(mb)) { mb.started = true; mb.Message("Start"); }
+            if (!appStarted) { appStarted = true; Pause(false); }
             foreach (MonoBehaviour mb in Running().Where(m => m.started).ToList())
                 if (Runs(mb)) mb.Message("Update");
             foreach (var inv in invokes.Where(i => i.at <= Time.time).ToList())
@@ -423,6 +425,7 @@ namespace UnityEngine
             invokes.Clear();
             pendingScene = null;
             pendingAsync = null;
+            appStarted = false;
             SceneManagement.SceneManager.activeScene = "";
             PlayerPrefs.Reload();
         }
