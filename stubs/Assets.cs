@@ -1,6 +1,7 @@
 // Stand-in for the engine's assets, storage, logging and web access: Resources and AssetBundle
 // read files from the output's Resources and StreamingAssets folders, PlayerPrefs is saved to a
-// file, WWW does a real HTTP GET (HTTP_PROXY can point it at this machine).
+// file, WWW does a real HTTP GET (HTTP_PROXY, read into HttpClient.DefaultProxy, can point it
+// at this machine).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -171,7 +172,6 @@ namespace UnityEngine
     /// <summary>A real HTTP GET; as in the engine a coroutine can wait on it with yield return.</summary>
     public class WWW : IEnumerator, IDisposable
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly System.Threading.Tasks.Task<byte[]> download;
 
         public WWW(string url)
@@ -181,6 +181,7 @@ namespace UnityEngine
 
         static async System.Threading.Tasks.Task<byte[]> Get(string url)
         {
+            using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
             using HttpResponseMessage response = await client.GetAsync(url).ConfigureAwait(false);
             response.EnsureSuccessStatusCode();
             return await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);

@@ -202,6 +202,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal float resumeAt;
+        internal int resumeFrame;
         internal bool done;
     }
 
@@ -253,6 +254,7 @@ namespace UnityEngine
         static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static List<GameObject> built;
         static bool appStarted;
+        static int frame;
         internal static string pendingScene;
         internal static AsyncOperation pendingAsync;
 
@@ -357,9 +359,9 @@ namespace UnityEngine
                         if (co.stack.Count == 0) { co.done = true; coroutines.Remove(co); }
                         continue;
                     }
-                    if (top.Current is WaitForSeconds w) { co.resumeAt = Time.time + w.seconds; return; }
+                    co.resumeFrame = frame + 1;
+                    co.resumeAt = top.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
                     if (top.Current is IEnumerator nested) { co.stack.Push(nested); continue; }
-                    co.resumeAt = Time.time;
                     return;
                 }
             }
@@ -376,6 +378,7 @@ namespace UnityEngine
             if (pendingAsync != null && pendingAsync.allowSceneActivation) { pendingScene = pendingAsync.sceneName; pendingAsync.isDone = true; pendingAsync = null; }
             if (pendingScene != null) { string scene = pendingScene; pendingScene = null; LoadNow(scene); }
             Time.time += Time.deltaTime;
+            frame++;
             foreach (MonoBehaviour mb in Running().Where(m => !m.started).ToList())
                 if (Runs(mb)) { mb.started = true; mb.Message("Start"); }
             if (!appStarted) { appStarted = true; Pause(false); }
@@ -386,7 +389,7 @@ namespace UnityEngine
                 invokes.Remove(inv);
                 if (!inv.owner.destroyed) inv.owner.Message(inv.method);
             }
-            foreach (Coroutine co in coroutines.Where(c => c.resumeAt <= Time.time - Time.deltaTime / 2).ToList())
+            foreach (Coroutine co in coroutines.Where(c => c.resumeFrame <= frame && c.resumeAt <= Time.time + 0.0001f).ToList())
                 if (!co.done && Runs(co.owner)) Step(co);
             foreach (MonoBehaviour mb in Running().Where(m => m.started).ToList())
                 if (Runs(mb)) mb.Message("LateUpdate");
