@@ -153,7 +153,7 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static int targetFrameRate { get; set; }
         /// <summary>Set once the game has asked to quit; the host ends its loop.</summary>
-        public static bool quitRequested { get; private set; }
+        public static bool quitRequested { get; internal set; }
 
         public static void Quit() => quitRequested = true;
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);

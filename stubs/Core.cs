@@ -429,6 +429,7 @@ namespace UnityEngine
             pendingScene = null;
             pendingAsync = null;
             appStarted = false;
+            Application.quitRequested = false;
             SceneManagement.SceneManager.activeScene = "";
             PlayerPrefs.Reload();
         }
