@@ -147,17 +147,7 @@ public static class Scenes
         var talk = Obj("Talk", panel);
         Anim(Obj("Darker", talk.transform), false);
         var main = Actor("Main", "Center", talk.transform);
-        var mainControl = main.AddComponent<ActorControl>();
-        main.GetComponent<Animator>().layers.AddRange(new[] { "Talk", "StraightEyes" });
-        mainControl.animBody = Part(main, "Body", "Neutral", "Joy", "Sadness", "Anger", "Surprise", "Fear", "Disgust", "Breathing");
-        mainControl.animEyes = Part(main, "Eyes", "Neutral_EyeMovement", "Sadness_EyeMovement", "Focused_EyeMovement",
-            "Neutral", "Joy", "Sadness", "Anger", "Surprise", "Fear", "Disgust", "Sarcasm", "Blinking");
-        mainControl.animBrows = Part(main, "Brows", "Neutral", "Joy", "Sadness", "Anger", "Surprise", "Fear", "Disgust", "Sarcasm");
-        mainControl.animMouth = Part(main, "Mouth", "A", "E", "O", "U", "M",
-            "Neutral", "Joy", "Sadness", "Sadness_2", "Anger", "Surprise", "Fear", "Disgust");
-        mainControl.clothesRef = Look(main, "Clothes");
-        mainControl.hairRef = Look(main, "Hair");
-        mainControl.headRef = Look(main, "Head");
+        MainBody(main, main.transform);
         Actor("Narator", "Center", talk.transform);
         Actor("Misty", "Left", talk.transform);
         var clock = Obj("Clock", Obj("Shadow", Obj("Image", Actor("Narator_Clock", "Right", talk.transform).transform.Find("HolderTexBox")).transform).transform);
@@ -253,6 +243,23 @@ public static class Scenes
         return actor;
     }
 
+    /// <summary>The main actor's animated parts, emotion layers and looks, with the looks under the given holder.</summary>
+    public static ActorControl MainBody(GameObject actor, Transform looks)
+    {
+        var control = actor.AddComponent<ActorControl>();
+        actor.GetComponent<Animator>().layers.AddRange(new[] { "Talk", "StraightEyes" });
+        control.animBody = Part(actor, "Body", "Neutral", "Joy", "Sadness", "Anger", "Surprise", "Fear", "Disgust", "Breathing");
+        control.animEyes = Part(actor, "Eyes", "Neutral_EyeMovement", "Sadness_EyeMovement", "Focused_EyeMovement",
+            "Neutral", "Joy", "Sadness", "Anger", "Surprise", "Fear", "Disgust", "Sarcasm", "Blinking");
+        control.animBrows = Part(actor, "Brows", "Neutral", "Joy", "Sadness", "Anger", "Surprise", "Fear", "Disgust", "Sarcasm");
+        control.animMouth = Part(actor, "Mouth", "A", "E", "O", "U", "M",
+            "Neutral", "Joy", "Sadness", "Sadness_2", "Anger", "Surprise", "Fear", "Disgust");
+        control.clothesRef = Look(looks, "Clothes");
+        control.hairRef = Look(looks, "Hair");
+        control.headRef = Look(looks, "Head");
+        return control;
+    }
+
     static Animator Part(GameObject actor, string name, params string[] layers)
     {
         var animator = Obj(name, actor.transform).AddComponent<Animator>();
@@ -261,9 +268,9 @@ public static class Scenes
     }
 
     /// <summary>A look part with one sprite mesh and eight styles of it.</summary>
-    static SpriteMeshReferencer Look(GameObject actor, string part)
+    static SpriteMeshReferencer Look(Transform parent, string part)
     {
-        var look = Obj(part, actor.transform).AddComponent<SpriteMeshReferencer>();
+        var look = Obj(part, parent).AddComponent<SpriteMeshReferencer>();
         look.meshInstances = new[] { Obj(part + "Mesh", look.transform).AddComponent<SpriteMeshInstance>() };
         look.styles = Enumerable.Range(0, 8).Select(i => new SpriteMeshReferencer.Style { meshes = new[] { new SpriteMesh { name = part + "_" + i } } }).ToArray();
         return look;
@@ -289,7 +296,7 @@ public static class Scenes
         popup.SetActive(false);
     }
 
-    static GameObject Obj(string name, Transform parent, params Type[] components)
+    public static GameObject Obj(string name, Transform parent, params Type[] components)
     {
         var go = new GameObject(name);
         if (parent != null) go.transform.SetParent(parent, false);
@@ -297,7 +304,7 @@ public static class Scenes
         return go;
     }
 
-    static Text Label(string name, Transform parent, string text = "")
+    public static Text Label(string name, Transform parent, string text = "")
     {
         var label = Obj(name, parent, typeof(Text)).GetComponent<Text>();
         label.text = text;
@@ -312,7 +319,7 @@ public static class Scenes
         return button;
     }
 
-    static Animator Anim(GameObject go, bool open)
+    public static Animator Anim(GameObject go, bool open)
     {
         var animator = go.AddComponent<Animator>();
         animator.SetBool(MenuManager.anim_isOpen, open);
