@@ -1,0 +1,179 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SystemTests
+{
+    [Fact]
+    public void LogsAreWrittenOnPauseAndAtMostFiveAreKept()
+    {
+        Game.Start();
+        string logs = Path.Combine(Game.DataPath, "Logs");
+        Assert.Empty(Directory.GetFiles(logs));
+        Debug.Log("hello log");
+        EngineHost.Pause(true);
+        Assert.Equal(new[] { "Log 01.txt" }, Directory.GetFiles(logs).Select(Path.GetFileName));
+        Assert.Contains("Log: hello log", File.ReadAllText(Path.Combine(logs, "Log 01.txt")));
+        for (int i = 0; i < 6; i++) EngineHost.Pause(true);
+        string[] files = Directory.GetFiles(logs);
+        Assert.InRange(files.Length, 1, 5);
+        Assert.All(files, f => Assert.Contains("SESSION ENDED ON", File.ReadAllText(f)));
+    }
+
+    /// <summary>Answers HTTP requests that come through it as a proxy, by the end of the address.</summary>
+    static async Task Serve(TcpListener listener)
+    {
+        while (true)
+        {
+            using TcpClient client = await listener.AcceptTcpClientAsync();
+            using NetworkStream stream = client.GetStream();
+            var reader = new StreamReader(stream);
+            string url = (await reader.ReadLineAsync()).Split(' ')[1];
+            while (await reader.ReadLineAsync() != "") { }
+            string body = url.EndsWith("/Bundles/versions") ? "35"
+                : url.EndsWith("/XML/xmlVersion") ? "7"
+                : url.EndsWith("/XML/Chapter1/_us/scene_1_us.xml") ? "<Scene><Item type=\"Narator\"><Line actor=\"Narator\" emotion=\"Neutral\" text=\"Served line\"/></Item></Scene>"
+                : null;
+            string status = body == null ? "404 Not Found" : "200 OK";
+            byte[] bytes = Encoding.UTF8.GetBytes(body ?? "");
+            byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + bytes.Length + "\r\nConnection: close\r\n\r\n");
+            await stream.WriteAsync(head);
+            await stream.WriteAsync(bytes);
+        }
+    }
+
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 500 && !done(); i++) { EngineHost.Frame(); System.Threading.Thread.Sleep(10); }
+        Assert.True(done());
+    }
+
+    [Fact]
+    public void VersionsAndAScenesTextAreFetchedThroughTheProxyAndReadFromTheCache()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        _ = Serve(listener);
+        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+        try
+        {
+            GeneralSettings.versionsFileDownloaded = false;
+            GeneralSettings.downloadedXmlVersion = string.Empty;
+            Game.Start();
+            Until(() => GeneralSettings.downloadedXmlVersion != string.Empty);
+            Assert.Equal('3', GeneralSettings.scenesVersionFromNet);
+            Assert.Equal('5', GeneralSettings.jsonVersionFromNet);
+            Assert.Equal("7", GeneralSettings.downloadedXmlVersion);
+
+            StoryScene scene = GlobalVariables.storyBook.GetCurrentScene();
+            GeneralSettings.Instance.UpdateXML(scene);
+            Until(() => File.Exists(Path.Combine(Game.DataPath, "cache", "Chapter1", "_us", "scene_1_us.xml")));
+            Parser.ReadXMLScene(scene);
+            Assert.Equal("Served line", ((StoryLine)scene.listStoryItems.Single()).listLines[0].textLine);
+
+            GlobalVariables.storyBook.SetCurrentScene(1);
+            scene = GlobalVariables.storyBook.GetCurrentScene();
+            GeneralSettings.Instance.UpdateXML(scene);
+            EngineHost.Run(1f);
+            Parser.ReadXMLScene(scene);
+            Assert.Equal(GlobalEnum.StoryItemType.ChoicesCustomization, scene.listStoryItems[0].type);
+        }
+        finally
+        {
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + Game.ClosedPort);
+            listener.Stop();
+        }
+    }
+
+    [Fact]
+    public void TheEmotionBenchSetsEmotionsLooksAndWeightsAndExportsThem()
+    {
+        Game.Start();
+        ScriptForTesting bench = null;
+        string[] states = { "Neutral", "Joy", "Sadness", "Sadness_2", "Anger", "Surprise", "Fear", "Disgust" };
+        EngineHost.Build(() =>
+        {
+            var root = Scenes.Obj("Bench", null);
+            bench = root.AddComponent<ScriptForTesting>();
+            var character = Scenes.Obj("Main", root.transform);
+            Scenes.Anim(character, true);
+            var looks = Scenes.Obj("SpriteMeshes", Scenes.Obj("CharacterHolder", character.transform).transform).transform;
+            Scenes.MainBody(character, looks).characterName = "Main";
+            bench.characters = new[] { character };
+            Slider[][] groups = new Slider[5][];
+            string[] parts = { "BodyEmoLayers", "BrowsEmoLayers", "EyesEmoLayers", "MouthEmoLayers", "AllEmoLayers" };
+            for (int p = 0; p < parts.Length; p++)
+            {
+                var group = Scenes.Obj(parts[p], root.transform).transform;
+                groups[p] = states.Select(state =>
+                {
+                    var holder = Scenes.Obj(state, group).transform;
+                    var slider = Scenes.Obj("Slider", holder, typeof(Slider)).GetComponent<Slider>();
+                    Scenes.Obj("Background", holder);
+                    Scenes.Label("Value", holder);
+                    return slider;
+                }).ToArray();
+            }
+            Slider[] Column(int state) => groups.Take(4).Select(g => g[state]).ToArray();
+            bench.neutralSliders = Column(0); bench.joySliders = Column(1); bench.sadnessSliders = Column(2); bench.sadness2Sliders = Column(3);
+            bench.angerSliders = Column(4); bench.surpriseSliders = Column(5); bench.fearSliders = Column(6); bench.disgustSliders = Column(7);
+            bench.allSliders = groups[4];
+            bench.dropdownEmotion = Scenes.Obj("Emotion", root.transform, typeof(Dropdown)).GetComponent<Dropdown>();
+            bench.dropdownEmotion.captionText = Scenes.Label("Caption", bench.dropdownEmotion.transform);
+            bench.emotionNameInput = Scenes.Obj("Name", root.transform, typeof(InputField)).GetComponent<InputField>();
+            bench.clothesCounter = Scenes.Label("Clothes", root.transform);
+        });
+        EngineHost.Frame();
+
+        bench.dropdownEmotion.captionText.text = "Sadness_H";
+        bench.ChangeEmotion();
+        EngineHost.Run(0.6f);
+        Assert.Equal(1f, bench.sadnessSliders[0].value);
+        Assert.Equal(0f, bench.neutralSliders[0].value);
+
+        bench.fearSliders[0].value = 0.4f;
+        bench.ChangeLayerWeightBody("Fear");
+        Assert.Equal("0.4", bench.fearSliders[0].transform.parent.GetChild(2).GetComponent<Text>().text);
+        bench.allSliders[7].value = 0.3f;
+        bench.ChangeLayerWeightAll("Disgust");
+        Assert.All(bench.disgustSliders, s => Assert.Equal(0.3f, s.value));
+
+        bench.ChangeClothes();
+        Assert.Equal("1", bench.clothesCounter.text);
+        var clothes = bench.characters[0].transform.Find("CharacterHolder/SpriteMeshes/Clothes/ClothesMesh").GetComponent<Anima2D.SpriteMeshInstance>();
+        Assert.Equal("Main_Clothes_1", clothes.spriteMesh.sprite.name);
+
+        string home = Environment.GetEnvironmentVariable("HOME");
+        try
+        {
+            Environment.SetEnvironmentVariable("HOME", Game.DataPath);
+            Directory.CreateDirectory(Path.Combine(Game.DataPath, "Desktop"));
+            EngineHost.Frame();
+            bench.emotionNameInput.text = "Smirk";
+            bench.SaveValuesToFile();
+            string export = File.ReadAllText(Path.Combine(Game.DataPath, "Desktop", "Smirk_EmotionValues.txt"));
+            Assert.StartsWith("\t\tcase GlobalEnum.ActorEmotion.Smirk:\n", export);
+            Assert.Contains("\t\t\tSetState(GlobalEnum.BodyState.Fear, 0.4);\n", export);
+            Assert.DoesNotContain("AllState", export);
+        }
+        finally { Environment.SetEnvironmentVariable("HOME", home); }
+    }
+
+    [Fact]
+    public void AChildIsBuiltAfterItsParent()
+    {
+        Game.Logs.Clear();
+        var child = new TestChild(5);
+        Assert.Equal(5, child.x);
+        Assert.Equal(5, child.y);
+        Assert.Equal(new[] { "Log: TestParnet X = 5", "Log: TestChild Y = 5" }, Game.Logs);
+    }
+}
