@@ -110,9 +110,12 @@ public class StoryTests
     public void TheLookPickerPreviewsAndConfirmsTheMainActorsLook()
     {
         Game.Start();
+        GlobalVariables.SetMyHairstyle(1);
         Game.Play(1);
         Assert.Equal("scene_2", Game.Scene);
         Assert.Equal("Main_Clothes_7", Game.Find("Canvas/Panel/Talk/Actor_Main/Clothes/ClothesMesh").GetComponent<Anima2D.SpriteMeshInstance>().spriteMesh.sprite.name);
+        Assert.Equal("Main_Hair_1", Game.Find("Canvas/Panel/Talk/Actor_Main/Hair/HairMesh").GetComponent<Anima2D.SpriteMeshInstance>().spriteMesh.sprite.name);
+        Assert.Equal("Right", Game.Find("Canvas/BGPanel/Background/Right").GetComponent<SpriteRenderer>().sprite.name);
         Game.Next();
         Assert.False(Game.Find("ChoiceserCustomizationWithScroll").GetComponent<ChoiceserCustomizationController>().scrollEnabled);
 
