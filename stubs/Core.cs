@@ -21,7 +21,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static void Destroy(Object obj) => DestroyImmediate(obj);
         public static void DestroyImmediate(Object obj) => EngineHost.Destroy(obj);
@@ -73,7 +72,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             transform.Subtree().Where(t => includeInactive || t.gameObject.activeInHierarchy)
@@ -105,7 +103,6 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
@@ -199,7 +196,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal string methodName;
-        internal IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal float resumeAt;
         internal int resumeFrame;
@@ -215,8 +211,6 @@ namespace UnityEngine
             EngineHost.StartCoroutine(this, (IEnumerator)Message(methodName, value == null ? Array.Empty<object>() : new[] { value }), methodName);
         public void StopCoroutine(string methodName) => EngineHost.StopCoroutines(c => c.owner == this && c.methodName == methodName);
         public void StopCoroutine(Coroutine routine) => EngineHost.StopCoroutines(c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutines(c => c.owner == this && c.routine == routine);
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(c => c.owner == this);
         public void Invoke(string methodName, float time) => EngineHost.Invoke(this, methodName, time);
 
         /// <summary>Calls a message method of this script (private ones included, as the engine does).</summary>
@@ -334,7 +328,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, methodName = name, routine = routine };
+            var co = new Coroutine { owner = owner, methodName = name };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
