@@ -19,6 +19,7 @@ public static class Scenes
         if (scene == "Splash") Splash();
         else if (scene == "MainMenu") MainMenu();
         else if (scene == "EndMenu") EndMenu();
+        else if (scene == "scene_test") Bench();
         else if (scene.StartsWith("scene_")) Story();
     }
 
@@ -68,6 +69,7 @@ public static class Scenes
             Label("Text", chapter.transform);
             Obj("ImgLock", item.transform, typeof(Image));
             var slider = Obj("Slider", item.transform, typeof(Slider));
+            slider.GetComponent<Slider>().interactable = false;
             Label("TextTime", slider.transform);
         }
 
@@ -122,6 +124,7 @@ public static class Scenes
         var purchase = inApp.GetComponent<InAppButton>();
         purchase.time = Label("Time", inApp.transform);
         purchase.slider = Obj("Slider", inApp.transform, typeof(Slider)).GetComponent<Slider>();
+        purchase.slider.interactable = false;
         purchase.bgImage = Obj("Background", inApp.transform, typeof(Image)).GetComponent<Image>();
         purchase.chapterImage = Obj("ChapterImage", inApp.transform, typeof(Image)).GetComponent<Image>();
         Btn("Close", inApp.transform, "Close", () => { menu.PlayStopSingleAnimaton(inAppMenu.GetComponent<Animator>()); inApp.SetActive(false); });
@@ -223,6 +226,69 @@ public static class Scenes
         Btn("Home", screen.transform, "Home", canvas.GetComponent<ScenaControler>().GoToHomeAfterAnim);
     }
 
+    /// <summary>
+    /// The emotion test bench: the main actor, the character and emotion pickers, talk, natural and
+    /// the look buttons, one slider a state in each layer group, and the export of the weights.
+    /// </summary>
+    static void Bench()
+    {
+        var root = Obj("Bench", null);
+        var bench = root.AddComponent<ScriptForTesting>();
+        var character = Obj("Main", root.transform);
+        Anim(character, true);
+        MainBody(character, Obj("SpriteMeshes", Obj("CharacterHolder", character.transform).transform).transform);
+        bench.characters = new[] { character };
+        bench.dropdownCharacter = Choice("Character", root.transform, bench.characters.Select(c => c.name), bench.ChangeCharacter);
+        bench.dropdownEmotion = Choice("Emotion", root.transform,
+            Enum.GetNames(typeof(GlobalEnum.ActorEmotion)).Where(e => e != "Idle"), bench.ChangeEmotion);
+        bench.talkToggle = Obj("Talk", root.transform, typeof(Toggle)).GetComponent<Toggle>();
+        bench.talkToggle.onValueChanged.AddListener(on => bench.Talk());
+        Btn("Natural", root.transform, "Natural", bench.Natural);
+        Btn("Clothes", root.transform, "Clothes", bench.ChangeClothes);
+        Btn("Head", root.transform, "Head", bench.ChangeHead);
+        Btn("Hair", root.transform, "Hair", bench.ChangeHair);
+        bench.clothesCounter = Label("ClothesCounter", root.transform, "0");
+        bench.headCounter = Label("HeadCounter", root.transform, "0");
+        bench.hairCounter = Label("HairCounter", root.transform, "0");
+
+        string[] states = { "Neutral", "Joy", "Sadness", "Sadness_2", "Anger", "Surprise", "Fear", "Disgust" };
+        string[] parts = { "Body", "Brows", "Eyes", "Mouth", "All" };
+        Action<string>[] changes = { bench.ChangeLayerWeightBody, bench.ChangeLayerWeightBrows, bench.ChangeLayerWeightEyes, bench.ChangeLayerWeightMouth, bench.ChangeLayerWeightAll };
+        Slider[][] groups = parts.Select((part, p) =>
+        {
+            var group = Obj(part + "EmoLayers", root.transform).transform;
+            return states.Select(state =>
+            {
+                var holder = Obj(state, group).transform;
+                var slider = Obj(part + " " + state, holder, typeof(Slider)).GetComponent<Slider>();
+                // Body, brows and eyes have no Sadness_2 layer: there that slider only mirrors Sadness.
+                if (state != "Sadness_2" || part == "Mouth" || part == "All")
+                    slider.onValueChanged.AddListener(value => changes[p](state));
+                Obj("Background", holder);
+                Label(part + " " + state, holder, "0");
+                return slider;
+            }).ToArray();
+        }).ToArray();
+        Slider[] Column(int state) => groups.Take(4).Select(g => g[state]).ToArray();
+        bench.neutralSliders = Column(0); bench.joySliders = Column(1); bench.sadnessSliders = Column(2); bench.sadness2Sliders = Column(3);
+        bench.angerSliders = Column(4); bench.surpriseSliders = Column(5); bench.fearSliders = Column(6); bench.disgustSliders = Column(7);
+        bench.allSliders = groups[4];
+
+        bench.emotionNameInput = Obj("EmotionName", root.transform, typeof(InputField)).GetComponent<InputField>();
+        bench.emotionNameInput.textComponent = Label("Text", bench.emotionNameInput.transform);
+        Btn("Save", root.transform, "Save", bench.SaveValuesToFile);
+    }
+
+    /// <summary>A dropdown showing its first option, that calls onChange when another is picked.</summary>
+    static Dropdown Choice(string name, Transform parent, System.Collections.Generic.IEnumerable<string> options, UnityAction onChange)
+    {
+        var dropdown = Obj(name, parent, typeof(Dropdown)).GetComponent<Dropdown>();
+        dropdown.options.AddRange(options.Select(o => new Dropdown.OptionData(o)));
+        dropdown.captionText = Label(name, dropdown.transform, dropdown.options[0].text);
+        dropdown.onValueChanged.AddListener(index => onChange());
+        return dropdown;
+    }
+
     /// <summary>"Canvas" with its menus and the transition cover, whose closing clip calls GoToNextScene.</summary>
     static GameObject Canvas()
     {
@@ -244,7 +310,7 @@ public static class Scenes
     }
 
     /// <summary>The main actor's animated parts, emotion layers and looks, with the looks under the given holder.</summary>
-    public static ActorControl MainBody(GameObject actor, Transform looks)
+    static ActorControl MainBody(GameObject actor, Transform looks)
     {
         var control = actor.AddComponent<ActorControl>();
         actor.GetComponent<Animator>().layers.AddRange(new[] { "Talk", "StraightEyes" });
@@ -296,7 +362,7 @@ public static class Scenes
         popup.SetActive(false);
     }
 
-    public static GameObject Obj(string name, Transform parent, params Type[] components)
+    static GameObject Obj(string name, Transform parent, params Type[] components)
     {
         var go = new GameObject(name);
         if (parent != null) go.transform.SetParent(parent, false);
@@ -304,7 +370,7 @@ public static class Scenes
         return go;
     }
 
-    public static Text Label(string name, Transform parent, string text = "")
+    static Text Label(string name, Transform parent, string text = "")
     {
         var label = Obj(name, parent, typeof(Text)).GetComponent<Text>();
         label.text = text;
@@ -319,7 +385,7 @@ public static class Scenes
         return button;
     }
 
-    public static Animator Anim(GameObject go, bool open)
+    static Animator Anim(GameObject go, bool open)
     {
         var animator = go.AddComponent<Animator>();
         animator.SetBool(MenuManager.anim_isOpen, open);

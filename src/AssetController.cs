@@ -26,7 +26,8 @@ public class AssetController
 
 	void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 	{
-		if (!scene.name.StartsWith("scene_"))
+		// The emotion test bench (scene_test) is no story scene and has no backgrounds.
+		if (!scene.name.StartsWith("scene_") || scene.name == "scene_test")
 			return;
 		if (bundleForLocalBackgrounds != null)
 			bundleForLocalBackgrounds.Unload(true);

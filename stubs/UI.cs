@@ -83,12 +83,34 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public bool isOn;
+        bool current;
+        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
+        /// <summary>A flip tells the listeners, as in the engine.</summary>
+        public bool isOn
+        {
+            get => current;
+            set { if (current == value) return; current = value; onValueChanged.Invoke(value); }
+        }
     }
 
     public class Dropdown : Selectable
     {
+        public class OptionData
+        {
+            public string text;
+            public OptionData(string text) { this.text = text; }
+        }
+
+        int current;
         public Text captionText;
+        public List<OptionData> options = new List<OptionData>();
+        public UnityEvent<int> onValueChanged = new UnityEvent<int>();
+        /// <summary>A new choice shows its text in the caption and tells the listeners, as in the engine.</summary>
+        public int value
+        {
+            get => current;
+            set { if (current == value) return; current = value; captionText.text = options[value].text; onValueChanged.Invoke(value); }
+        }
     }
 
     public class InputField : Selectable

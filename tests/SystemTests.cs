@@ -97,72 +97,45 @@ public class SystemTests
     public void TheEmotionBenchSetsEmotionsLooksAndWeightsAndExportsThem()
     {
         Game.Start();
-        ScriptForTesting bench = null;
-        string[] states = { "Neutral", "Joy", "Sadness", "Sadness_2", "Anger", "Surprise", "Fear", "Disgust" };
-        EngineHost.Build(() =>
-        {
-            var root = Scenes.Obj("Bench", null);
-            bench = root.AddComponent<ScriptForTesting>();
-            var character = Scenes.Obj("Main", root.transform);
-            Scenes.Anim(character, true);
-            var looks = Scenes.Obj("SpriteMeshes", Scenes.Obj("CharacterHolder", character.transform).transform).transform;
-            Scenes.MainBody(character, looks).characterName = "Main";
-            bench.characters = new[] { character };
-            Slider[][] groups = new Slider[5][];
-            string[] parts = { "BodyEmoLayers", "BrowsEmoLayers", "EyesEmoLayers", "MouthEmoLayers", "AllEmoLayers" };
-            for (int p = 0; p < parts.Length; p++)
-            {
-                var group = Scenes.Obj(parts[p], root.transform).transform;
-                groups[p] = states.Select(state =>
-                {
-                    var holder = Scenes.Obj(state, group).transform;
-                    var slider = Scenes.Obj("Slider", holder, typeof(Slider)).GetComponent<Slider>();
-                    Scenes.Obj("Background", holder);
-                    Scenes.Label("Value", holder);
-                    return slider;
-                }).ToArray();
-            }
-            Slider[] Column(int state) => groups.Take(4).Select(g => g[state]).ToArray();
-            bench.neutralSliders = Column(0); bench.joySliders = Column(1); bench.sadnessSliders = Column(2); bench.sadness2Sliders = Column(3);
-            bench.angerSliders = Column(4); bench.surpriseSliders = Column(5); bench.fearSliders = Column(6); bench.disgustSliders = Column(7);
-            bench.allSliders = groups[4];
-            bench.dropdownEmotion = Scenes.Obj("Emotion", root.transform, typeof(Dropdown)).GetComponent<Dropdown>();
-            bench.dropdownEmotion.captionText = Scenes.Label("Caption", bench.dropdownEmotion.transform);
-            bench.emotionNameInput = Scenes.Obj("Name", root.transform, typeof(InputField)).GetComponent<InputField>();
-            bench.clothesCounter = Scenes.Label("Clothes", root.transform);
-        });
+        ScriptForTesting.LoadTestScene();
         EngineHost.Frame();
+        ScriptForTesting bench = Game.One<ScriptForTesting>();
 
-        bench.dropdownEmotion.captionText.text = "Sadness_H";
-        bench.ChangeEmotion();
+        bench.dropdownEmotion.value = bench.dropdownEmotion.options.FindIndex(o => o.text == "Sadness_H");
+        Assert.Equal("Sadness_H", bench.dropdownEmotion.captionText.text);
         EngineHost.Run(0.6f);
         Assert.Equal(1f, bench.sadnessSliders[0].value);
         Assert.Equal(0f, bench.neutralSliders[0].value);
 
-        bench.fearSliders[0].value = 0.4f;
-        bench.ChangeLayerWeightBody("Fear");
-        Assert.Equal("0.4", bench.fearSliders[0].transform.parent.GetChild(2).GetComponent<Text>().text);
-        bench.allSliders[7].value = 0.3f;
-        bench.ChangeLayerWeightAll("Disgust");
-        Assert.All(bench.disgustSliders, s => Assert.Equal(0.3f, s.value));
-
-        bench.ChangeClothes();
+        Game.Click("Bench/Clothes");
         Assert.Equal("1", bench.clothesCounter.text);
         var clothes = bench.characters[0].transform.Find("CharacterHolder/SpriteMeshes/Clothes/ClothesMesh").GetComponent<Anima2D.SpriteMeshInstance>();
         Assert.Equal("Main_Clothes_1", clothes.spriteMesh.sprite.name);
 
+        bench.fearSliders[0].value = 0.4f;
+        Assert.Equal("0.4", bench.fearSliders[0].transform.parent.GetChild(2).GetComponent<Text>().text);
+        bench.allSliders[7].value = 0.3f;
+        Assert.All(bench.disgustSliders, s => Assert.Equal(0.3f, s.value));
+        bench.talkToggle.isOn = true;
+        Assert.True(bench.characters[0].GetComponent<ActorControl>().talk);
+
         string home = Environment.GetEnvironmentVariable("HOME");
+        string desktop = Path.Combine(Game.DataPath, "Desktop");
         try
         {
             Environment.SetEnvironmentVariable("HOME", Game.DataPath);
-            Directory.CreateDirectory(Path.Combine(Game.DataPath, "Desktop"));
-            EngineHost.Frame();
+            Directory.CreateDirectory(desktop);
             bench.emotionNameInput.text = "Smirk";
-            bench.SaveValuesToFile();
-            string export = File.ReadAllText(Path.Combine(Game.DataPath, "Desktop", "Smirk_EmotionValues.txt"));
+            Game.Click("Bench/Save");
+            string export = File.ReadAllText(Path.Combine(desktop, "Smirk_EmotionValues.txt"));
             Assert.StartsWith("\t\tcase GlobalEnum.ActorEmotion.Smirk:\n", export);
             Assert.Contains("\t\t\tSetState(GlobalEnum.BodyState.Fear, 0.4);\n", export);
             Assert.DoesNotContain("AllState", export);
+
+            bench.emotionNameInput.text = "";
+            Game.Click("Bench/Save");
+            Assert.True(Game.Logged("Put name in input field!"));
+            Assert.Single(Directory.GetFiles(desktop));
         }
         finally { Environment.SetEnvironmentVariable("HOME", home); }
     }
