@@ -23,11 +23,9 @@ public static class Program
         Console.OutputEncoding = System.Text.Encoding.UTF8;
         EngineHost.BuildScene = Scenes.Build;
         SceneManager.LoadScene("Splash");
-        if (args.Contains("scene_test"))
-        {
-            while (SceneManager.GetActiveScene().name != "MainMenu") EngineHost.Run(0.25f);
-            ScriptForTesting.LoadTestScene();
-        }
+        // The splash holds the menu back while a later start waits for its start ad.
+        while (SceneManager.GetActiveScene().name != "MainMenu") EngineHost.Run(0.25f);
+        if (args.Contains("scene_test")) ScriptForTesting.LoadTestScene();
         List<Selectable> controls = Settle();
         string input;
         while (!Application.quitRequested && (input = Console.ReadLine()) != null)

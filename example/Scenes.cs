@@ -85,6 +85,7 @@ public static class Scenes
             language.onClick.AddListener(() => controller.SetLanguage(language.gameObject));
         }
         optionTexts.sound = Btn("Sound", options.transform, "", controller.SetSound).GetComponentInChildren<Text>();
+        controller.soundButton = optionTexts.sound.transform.parent.gameObject.AddComponent<Image>();
         optionTexts.soundOn = Label("SoundOn", options.transform, "On").gameObject;
         optionTexts.soundOff = Label("SoundOff", options.transform, "Off").gameObject;
         optionTexts.rate = Btn("Rate", options.transform, "", controller.RateApp).GetComponentInChildren<Text>();

@@ -203,6 +203,7 @@ public class ActorControl : MonoBehaviour {
 			// In the _L forms the body goes back to Neutral and only the face keeps the emotion.
 			SetState (GlobalEnum.BodyState.Neutral, 1f);
 			SetState (GlobalEnum.EyesState.Joy, 0.70f);
+			SetState (GlobalEnum.EyesState.Neutral_EyeMovement, 1f);
 			SetState (GlobalEnum.BrowsState.Joy, 0.5f);
 			SetState (GlobalEnum.MouthState.Joy, 0.4f);
 			break;

@@ -142,7 +142,7 @@ public class ActorManager : MonoBehaviour
 
 	/// <summary>
 	/// Returns the actor to Neutral, then waits one second before deactivating it so the emotion
-	/// change and close animation can play out.
+	/// change and close animation can play out; an actor shown again meanwhile stays on.
 	/// </summary>
 	IEnumerator TurnOffActor (string key)
 	{
@@ -153,7 +153,8 @@ public class ActorManager : MonoBehaviour
 				dicActors [key].transform.GetChild (0).GetChild (0).GetComponent<ActorControl> ().ChangeEmotion (GlobalEnum.ActorEmotion.Neutral, 2);
 			}
 			yield return new UnityEngine.WaitForSeconds (1);
-			dicActors [key].SetActive (false);}
+			if (key != currentActor)
+				dicActors [key].SetActive (false);}
 	}
 
 	//Set na novog aktera
@@ -310,7 +311,6 @@ public class ActorManager : MonoBehaviour
 				currActor.Find ("HolderTexBox/Image").GetComponent<Image> ().enabled = false; //Skloni senku teksta
 				CurrentActorStopTalk();
 			} else if (GlobalVariables.strAnimActor == "SelfCloudStop") {
-				actorCloud = currActor.name.Substring(6);
 				dicActors [actorCloud].transform.Find ("HolderTexBox/Image").GetComponent<Image> ().enabled = true;//Stavi senku teksta
 				_menuManager.PlayStopSingleAnimaton (dicActors [actorCloud].transform.Find ("HolderTexBox/Cloud").GetComponent<Animator> ());
 				_menuManager.PlayStopSingleAnimaton (dicActors [actorCloud].transform.Find ("HolderTexBox").GetComponent<Animator> ());

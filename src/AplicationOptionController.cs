@@ -74,6 +74,7 @@ public class AplicationOptionController : MonoBehaviour
 	void SetSoundOn ()
 	{
 		SoundManager.SoundOn ();
+		soundButton.sprite = sprtSoundOn;
 			
 
 	}
@@ -81,6 +82,7 @@ public class AplicationOptionController : MonoBehaviour
 	void SetSoundOff ()
 	{
 		SoundManager.SoundOff ();
+		soundButton.sprite = sprtSoundOff;
 	}
 
 	public void RateApp ()

@@ -9,10 +9,12 @@ public class AudioFade : MonoBehaviour {
     private float currentVolume;
 
     public void FadeInVolume() {
-        StartCoroutine(FadeInVolumeCoroutine());
+        StopCoroutine("FadeOutVolumeCoroutine");
+        StartCoroutine("FadeInVolumeCoroutine");
     }
 	public void FadeOutVolume() {
-		StartCoroutine(FadeOutVolumeCoroutine());
+		StopCoroutine("FadeInVolumeCoroutine");
+		StartCoroutine("FadeOutVolumeCoroutine");
 	}
 
 	/// <summary>
@@ -34,6 +36,7 @@ public class AudioFade : MonoBehaviour {
 			currentVolume -= Time.deltaTime * audioVolumeMax;
 			yield return null;
 		}
+		audioSource.volume = 0;
 		yield return null;
 	}
 }

@@ -193,6 +193,7 @@ public class GeneralSettings : MonoBehaviour
         {
             // Kept as the raw response text; it stays empty until a request succeeds.
             downloadedXmlVersion = www.text + "";
+            www.Dispose();
         }
         else
         {
@@ -240,6 +241,7 @@ public class GeneralSettings : MonoBehaviour
             // already exists, and the write replaces any earlier file of the same name.
             Directory.CreateDirectory(Application.temporaryCachePath + "/" + folderPath);
             File.WriteAllBytes(Application.temporaryCachePath + "/" + folderPath + fileName, www.bytes);
+            www.Dispose();
         }
         else
         {

@@ -18,8 +18,8 @@ public class Language_StartLanguage : LanguageBase {
 		SetFont();
 
 		if (LanguageManager.chosenLanguage == "_ar") {
-			// In Arabic this text is wrapped to the label but not passed through FixArabic.
 			chooseLanguage.text = GlobalVariables.SplitRowsManuely (LanguageManager.chooseLanguage, chooseLanguage.gameObject.GetComponent<RectTransform> ().rect.size, chooseLanguage);
+			chooseLanguage.text = GlobalVariables.FixArabic (chooseLanguage.text);
 		} else {
 			Debug.Log (LanguageManager.language);
 			chooseLanguage.text = LanguageManager.chooseLanguage;

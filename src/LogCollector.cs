@@ -133,10 +133,12 @@ public class LogCollector : MonoBehaviour
 		if (!GeneralSettings.interstitialShown && !GeneralSettings.isRewardVideoClicked && !doNotCreateLogFirstTime) {
 
 			string[] logsPaths = Directory.GetFiles (applicationDataPath + FOLDERNAME, "*" + TEXTEXTENSION);
+			Array.Sort (logsPaths, StringComparer.Ordinal);
 
 			int logNumber = GetLogNumber (logsPaths);
 
 			WriteLogText (logNumber, logsPaths);
+			PrepareStringBuilderForLogging ();
 		}
 
 		if (doNotCreateLogFirstTime) {
@@ -151,8 +153,7 @@ public class LogCollector : MonoBehaviour
 
 		if (numberOfLogs > 0) {
 			// Takes the number after the space in the last listed file, e.g. "Log 07.txt" gives 7.
-			// The order comes from Directory.GetFiles, and the zero padding keeps names 01 to 09
-			// in sequence.
+			// The paths are sorted by name, and the zero padding keeps names 01 to 09 in sequence.
 			logNumber = int.Parse (Path.GetFileName (logsPaths [numberOfLogs - 1]).Split (' ') [1].Replace (TEXTEXTENSION, string.Empty));
 		} else {
 			logNumber = 0;

@@ -220,6 +220,8 @@ public class ScriptForTesting : MonoBehaviour
                 characters[i].GetComponent<ActorControl>().SetStaticLook("Clothes", 0);
                 characters[i].GetComponent<ActorControl>().SetStaticLook("Hair", 0);
                 characters[i].GetComponent<ActorControl>().SetStaticLook("Head", 0);
+                currentClothesStyle = currentHeadStyle = currentHairStyle = 0;
+                clothesCounter.text = headCounter.text = hairCounter.text = "0";
                 currentCharacter = i;
                 Debug.Log("Current char: " + currentCharacter);
             }
@@ -699,7 +701,7 @@ public class ScriptForTesting : MonoBehaviour
                 // drive other sliders and have no layer of their own.
                 if (sliders[i].value > 0 && sliders[i].transform.parent.parent.name.Contains("All") == false)
                 {
-                    string value = sliders[i].value.ToString(); 
+                    string value = sliders[i].value.ToString(System.Globalization.CultureInfo.InvariantCulture); 
                     // The group object's name, minus "EmoLayers", becomes the enum type prefix.
                     // For example, a group named "MouthEmoLayers" gives "Mouth", and "State" is
                     // appended below to make "MouthState".

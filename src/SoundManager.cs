@@ -235,9 +235,7 @@ public class SoundManager : MonoBehaviour
 
     public static void StopOnObject(GameObject childSource)
     {
-        // Stop is also gated on soundOn, so a sound already playing when sound is turned off is
-        // not stopped here.
-        if (childSource.GetComponent<AudioSource>() != null && soundOn)
+        if (childSource.GetComponent<AudioSource>() != null)
         {
             childSource.GetComponent<AudioSource>().Stop();
         }

@@ -19,7 +19,6 @@ public class Starter : MonoBehaviour
 	public void LogoAnimationFinishedCallAds()
 	{
 		animationFinished = true;
-		ShowMainMenu();
      
 		// On the first start, or after an ad load failure, no ad is requested and the menu opens
 		// at once; otherwise the menu opens after 6 seconds.

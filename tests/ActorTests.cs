@@ -31,6 +31,9 @@ public class ActorTests
         EngineHost.Run(1f);
         Assert.Equal(0f, Weight(main.GetComponent<Animator>(), "Talk"));
         Assert.False(main.talk);
+        EngineHost.Run(16f);
+        Assert.Equal(1f, Weight(main.animBody, "Neutral"));
+        Assert.True(Weight(main.animEyes, "Neutral_EyeMovement") > 0.5f);
     }
 
     [Fact]
@@ -75,6 +78,11 @@ public class ActorTests
         GlobalVariables.strAnimActor = "Phone";
         actors.AnimationActorCurrActor();
         Assert.True(Game.Logged("Neodgovarajuci format funkcije : Phone"));
+
+        actors.SetActor(Say("Misty"));
+        actors.SetActor(Say("Narator_Clock"));
+        EngineHost.Run(1.1f);
+        Assert.True(actors.GetActor("Narator_Clock").activeSelf);
     }
 
     [Fact]

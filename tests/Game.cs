@@ -27,8 +27,8 @@ public static class Game
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ClosedPort);
     }
 
-    /// <summary>Starts the app from the splash and runs until the main menu; fresh data unless kept.</summary>
-    public static void Start(bool keepData = false)
+    /// <summary>Starts the app from the splash and runs until the main menu (a later start waits for its start ad); fresh data unless kept.</summary>
+    public static void Start(bool keepData = false, bool toMenu = true)
     {
         EngineHost.Reset();
         if (!keepData)
@@ -43,6 +43,7 @@ public static class Game
         EngineHost.BuildScene = Scenes.Build;
         UnityEngine.SceneManagement.SceneManager.LoadScene("Splash");
         EngineHost.Run(1.5f);
+        if (keepData && toMenu) EngineHost.Run(6);
     }
 
     public static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;

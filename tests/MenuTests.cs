@@ -132,11 +132,29 @@ public class MenuTests
         Assert.False(Source("Phone").isPlaying);
         Assert.True(Source("Door").isPlaying);
 
+        SoundManager.SoundAction("Phone");
         SoundManager.SoundSwitch();
         SoundManager.SoundAction("Clock");
         Assert.False(Source("Clock").isPlaying);
         SoundManager.SoundAction("Thunder");
         Assert.True(Game.Logged("SoundAction_Thunder"));
+        UnityEngine.SceneManagement.SceneManager.LoadScene("EndMenu");
+        EngineHost.Frame();
+        Assert.False(Source("Phone").isPlaying);
+    }
+
+    [Fact]
+    public void AFadeOutStartedDuringAFadeInEndsSilent()
+    {
+        Game.Start();
+        var fade = new GameObject("Music").AddComponent<AudioFade>();
+        fade.audioSource = fade.gameObject.AddComponent<AudioSource>();
+        fade.audioVolumeMax = 1;
+        fade.FadeInVolume();
+        EngineHost.Run(0.5f);
+        fade.FadeOutVolume();
+        EngineHost.Run(1f);
+        Assert.Equal(0f, fade.audioSource.volume);
     }
 
     [Fact]
@@ -152,8 +170,10 @@ public class MenuTests
         ads.QuitApplication("");
         Assert.True(Application.quitRequested);
 
-        Game.Start(keepData: true);
+        Game.Start(keepData: true, toMenu: false);
         Assert.True(Game.Logged("CallCheckShowAdsOnStart(true)"));
+        Assert.Equal("Splash", Game.Scene);
+        EngineHost.Run(6);
         Assert.Equal("MainMenu", Game.Scene);
     }
 
@@ -167,7 +187,7 @@ public class MenuTests
         Assert.Equal("The End", Game.Find("Canvas/EndMenu/End").GetComponent<Text>().text);
         Game.Click("Canvas/EndMenu/Share");
         Assert.True(Game.Logged("putExtra(null, I solved a case!)"));
-        Assert.True(Game.Logged("putExtra(null, https://play.google.com/store/apps/details?id=com.example.story)"));
+        Assert.True(Game.Logged("putExtra(null, I solved a case! https://play.google.com/store/apps/details?id=com.example.story)"));
         Assert.True(Game.Logged("currentActivity.startActivity"));
     }
 }

@@ -120,12 +120,14 @@ public class SystemTests
         Assert.True(bench.characters[0].GetComponent<ActorControl>().talk);
 
         string home = Environment.GetEnvironmentVariable("HOME");
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
         string desktop = Path.Combine(Game.DataPath, "Desktop");
         try
         {
             Environment.SetEnvironmentVariable("HOME", Game.DataPath);
             Directory.CreateDirectory(desktop);
             bench.emotionNameInput.text = "Smirk";
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             Game.Click("Bench/Save");
             string export = File.ReadAllText(Path.Combine(desktop, "Smirk_EmotionValues.txt"));
             Assert.StartsWith("\t\tcase GlobalEnum.ActorEmotion.Smirk:\n", export);
@@ -137,7 +139,7 @@ public class SystemTests
             Assert.True(Game.Logged("Put name in input field!"));
             Assert.Single(Directory.GetFiles(desktop));
         }
-        finally { Environment.SetEnvironmentVariable("HOME", home); }
+        finally { Environment.SetEnvironmentVariable("HOME", home); System.Globalization.CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

@@ -51,7 +51,7 @@ namespace Lanredor
                 intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
                 intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), ShareMessage);
                 intentObject.Call<AndroidJavaObject>("setType", "text/plain");
-                intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), url);
+                intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), ShareMessage + " " + url);
                 intentObject.Call<AndroidJavaObject>("setType", "text/plain");
                 AndroidJavaObject chooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, "Share");
                 AndroidNativeFunctions.currentActivity.Call("startActivity", chooser);
