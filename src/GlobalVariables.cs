@@ -74,7 +74,7 @@ public static class GlobalVariables {
 			if(PlayerPrefs.HasKey("currentScene"))
 			{ // ovde bi trebalo da je graca stari korisnik
 				//okida se samo prvi put kada se instalira novi apdejt
-				storyBook.SetChaoterUnlockAtIndex(1);
+				storyBook.SetChapterUnlockAtIndex(1);
 			}
 
 		}
@@ -89,7 +89,7 @@ public static class GlobalVariables {
 				if(PlayerPrefs.HasKey("Chapter" + i + "Completed"))
 				{
 					for (int j=0; j<=i; j++)// ostale delove chaptera oznacava kao odomvene da se ne bi gljali sede, drugi necedu internet da verifikuju
-						storyBook.SetChaoterUnlockAtIndex(j);
+						storyBook.SetChapterUnlockAtIndex(j);
 					break;
 				}
 			}

@@ -14,9 +14,9 @@ public class Language_AreYouSure : LanguageBase {
 
 	protected override void SetList() {
 		Inicijalizacija();
-		listTextStructura.Add (new TextSturuktua(areYouSure));
-		listTextStructura.Add (new TextSturuktua(yes));
-		listTextStructura.Add (new TextSturuktua(no));
+		listTextStructure.Add (new TextStructure(areYouSure));
+		listTextStructure.Add (new TextStructure(yes));
+		listTextStructure.Add (new TextStructure(no));
 	}
 
 	public override void OnLanguageChange() {

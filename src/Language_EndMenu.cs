@@ -15,9 +15,9 @@ public class Language_EndMenu : LanguageBase {
 		// Inicijalizacija runs before the Add calls, so the list these captions join is ready
 		// first.
 		Inicijalizacija();
-		listTextStructura.Add (new TextSturuktua(end));
-		listTextStructura.Add (new TextSturuktua(moreGames));
-		listTextStructura.Add (new TextSturuktua(watchVideo));
+		listTextStructure.Add (new TextStructure(end));
+		listTextStructure.Add (new TextStructure(moreGames));
+		listTextStructure.Add (new TextStructure(watchVideo));
 	}
 
 	public override void OnLanguageChange() {

@@ -14,8 +14,8 @@ public class Language_InsertName : LanguageBase {
 
 	protected override void SetList() {
 		Inicijalizacija();
-		listTextStructura.Add (new TextSturuktua(insertName));
-		listTextStructura.Add (new TextSturuktua(player));
+		listTextStructure.Add (new TextStructure(insertName));
+		listTextStructure.Add (new TextStructure(player));
 	}
 
 	public override void OnLanguageChange() {

@@ -14,10 +14,10 @@ public class Language_MainMenu : LanguageBase {
 
 	protected override void SetList() {
 		Inicijalizacija();
-		listTextStructura.Add (new TextSturuktua(removeAds));
-		listTextStructura.Add (new TextSturuktua(restore));
-		listTextStructura.Add (new TextSturuktua(subTitle));
-		listTextStructura.Add (new TextSturuktua(mainTitle));
+		listTextStructure.Add (new TextStructure(removeAds));
+		listTextStructure.Add (new TextStructure(restore));
+		listTextStructure.Add (new TextStructure(subTitle));
+		listTextStructure.Add (new TextStructure(mainTitle));
 	}
 
 	public override void OnLanguageChange() {

@@ -20,12 +20,12 @@ public class Language_Options : LanguageBase {
 
 	protected override void SetList() {
 		Inicijalizacija();
-		listTextStructura.Add (new TextSturuktua(settings));
-		listTextStructura.Add (new TextSturuktua(sound));
-		listTextStructura.Add (new TextSturuktua(rate));
-		listTextStructura.Add (new TextSturuktua(setName));
-		listTextStructura.Add (new TextSturuktua(chooseLang));
-		listTextStructura.Add (new TextSturuktua(support));
+		listTextStructure.Add (new TextStructure(settings));
+		listTextStructure.Add (new TextStructure(sound));
+		listTextStructure.Add (new TextStructure(rate));
+		listTextStructure.Add (new TextStructure(setName));
+		listTextStructure.Add (new TextStructure(chooseLang));
+		listTextStructure.Add (new TextStructure(support));
 	}
 
 	public override void OnLanguageChange() {

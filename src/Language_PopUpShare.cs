@@ -11,7 +11,7 @@ public class Language_PopUpShare: LanguageBase {
 
 	protected override void SetList() {
 		Inicijalizacija();
-		listTextStructura.Add (new TextSturuktua(btnShare));
+		listTextStructure.Add (new TextStructure(btnShare));
 	}
 
 	public override void OnLanguageChange() {

@@ -11,7 +11,7 @@ public class Language_StartLanguage : LanguageBase {
 
 	protected override void SetList() {
 		Inicijalizacija();
-		listTextStructura.Add (new TextSturuktua(chooseLanguage));
+		listTextStructure.Add (new TextStructure(chooseLanguage));
 	}
 
 	public override void OnLanguageChange() {

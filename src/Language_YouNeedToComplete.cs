@@ -12,7 +12,7 @@ public class Language_YouNeedToComplete : LanguageBase {
 
 	protected override void SetList() {
 		Inicijalizacija();
-		listTextStructura.Add (new TextSturuktua(youNeedToComplete));
+		listTextStructure.Add (new TextStructure(youNeedToComplete));
 
 	}
 

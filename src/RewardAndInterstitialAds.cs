@@ -48,7 +48,7 @@ public class RewardAndInterstitialAds : MonoBehaviour
     public void RewardPlayer(string s)
     {
         int chapterToReward = PlayerPrefs.GetInt("ChapterReward");
-        GlobalVariables.storyBook.SetChaoterUnlockAtIndex(chapterToReward);
+        GlobalVariables.storyBook.SetChapterUnlockAtIndex(chapterToReward);
 
         // Requires an object named "Canvas" that carries a ScenaControler.
         Transform canvas = GameObject.Find("Canvas").GetComponent<Transform>();
@@ -67,7 +67,7 @@ public class RewardAndInterstitialAds : MonoBehaviour
         // "ChapterInApp" is written by ScrolItemChapter when the purchase menu opens, and holds a
         // 0-based index.
         int chapterToReward = PlayerPrefs.GetInt("ChapterInApp");
-        GlobalVariables.storyBook.SetChaoterUnlockAtIndex(chapterToReward);
+        GlobalVariables.storyBook.SetChapterUnlockAtIndex(chapterToReward);
 
         Transform canvas = GameObject.Find("Canvas").GetComponent<Transform>();
         ScenaControler scenaController = canvas.GetComponent<ScenaControler>();

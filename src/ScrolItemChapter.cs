@@ -55,7 +55,7 @@ public class ScrolItemChapter : ScrollItem<StoryChapter>
 
                 if (GlobalVariables.playerName == "TestericLock" )
                 {
-                    GlobalVariables.storyBook.SetChaoterUnlock(data);
+                    GlobalVariables.storyBook.SetChapterUnlock(data);
                     OnStatusChange();
                 }
                 break;
@@ -262,7 +262,7 @@ public class ScrolItemChapter : ScrollItem<StoryChapter>
         // state.
         if (durationInSeconds <= 0)
         {
-            GlobalVariables.storyBook.SetChaoterUnlock(data);
+            GlobalVariables.storyBook.SetChapterUnlock(data);
             OnStatusChange();
         }
         else

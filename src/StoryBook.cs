@@ -213,13 +213,13 @@ public class StoryBook
 	#endregion
 
 	#region Sets
-	public void SetChaoterUnlock(StoryChapter data)
+	public void SetChapterUnlock(StoryChapter data)
 	{
 		int index = listChapter.IndexOf(data);
 		// Index 0 is skipped, and so is -1 when the chapter is not in the list.
 		if( index > 0)
 		{
-			SetChaoterUnlockAtIndex(index);
+			SetChapterUnlockAtIndex(index);
 		}
 	}
 
@@ -250,7 +250,7 @@ public class StoryBook
         }
     }
 
-	public void SetChaoterUnlockAtIndex(int index)
+	public void SetChapterUnlockAtIndex(int index)
 	{
 		SetChapterStatus(index,  GlobalEnum.ChapterStatus.Unlock);
 	}

@@ -92,9 +92,9 @@ public class RulesTests
         Assert.Equal(GlobalEnum.ChapterStatus.inApp, book.listChapter[1].state);
         book.SetChapterFreeToUnlock(1);
         Assert.Equal(GlobalEnum.ChapterStatus.inApp, book.listChapter[1].state);
-        book.SetChaoterUnlock(book.listChapter[0]);
+        book.SetChapterUnlock(book.listChapter[0]);
         Assert.Equal(-1, GlobalVariables.GetChapterStatus(0));
-        book.SetChaoterUnlock(book.listChapter[2]);
+        book.SetChapterUnlock(book.listChapter[2]);
         Assert.Equal((int)GlobalEnum.ChapterStatus.Unlock, GlobalVariables.GetChapterStatus(2));
 
         Game.Start(keepData: true);

@@ -72,7 +72,7 @@ public class StoryTests
     public void TheLastChapterEndsTheStory()
     {
         Game.Start();
-        GlobalVariables.storyBook.SetChaoterUnlockAtIndex(2);
+        GlobalVariables.storyBook.SetChapterUnlockAtIndex(2);
         GlobalVariables.storyBook.listChapter[2].state = GlobalEnum.ChapterStatus.Unlock;
         Game.One<ScenaControler>().RefreshChapterInterface();
         Game.Click("Canvas/Chapters/Chapter3", 3);

@@ -10,7 +10,7 @@ namespace ZalveTiaLib.Asets.ZalveTiaLib.PopUp
 	/// </summary>
 	public abstract class LanguageBase : MonoBehaviour
 	{
-		protected List<TextSturuktua> listTextStructura;
+		protected List<TextStructure> listTextStructure;
 
 		protected abstract void SetList();
 
@@ -28,22 +28,22 @@ namespace ZalveTiaLib.Asets.ZalveTiaLib.PopUp
 
 		protected void Inicijalizacija()
 		{
-			listTextStructura = new List<TextSturuktua>();
+			listTextStructure = new List<TextStructure>();
 		}
 
 		protected void SetFont()
 		{
 			Font font = LanguageManager.Instance.GetFont();
-			foreach (TextSturuktua item in listTextStructura)
+			foreach (TextStructure item in listTextStructure)
 				item.text.font = font;
 		}
 	}
 
-	public class TextSturuktua
+	public class TextStructure
 	{
 		public Text text;
 
-		public TextSturuktua(Text text)
+		public TextStructure(Text text)
 		{
 			this.text = text;
 		}
