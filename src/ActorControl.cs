@@ -563,7 +563,7 @@ public class ActorControl : MonoBehaviour {
 	/// </summary>
 	private IEnumerator Talking ()
 	{
-		float transitionProgress2 = 0f;
+		float transitionProgress = 0f;
 		for (int i = 0; i < mouthEmoValuesStart.Length; i++) {
 			mouthEmoValuesStart [i] = animMouth.GetLayerWeight (i + 6);
 		}
@@ -572,15 +572,15 @@ public class ActorControl : MonoBehaviour {
 		}
 		// The 1.01 bound lets the last step reach 1 even with float drift. At a rate of 5 per
 		// second each fade takes about 0.2 s.
-		while (transitionProgress2 < 1.01f) {
-			SetEmoLayers (animMouth, mouthEmoValues, mouthEmoValuesStart, transitionProgress2, 6);
-			transitionProgress2 += Time.deltaTime * 5f;
+		while (transitionProgress < 1.01f) {
+			SetEmoLayers (animMouth, mouthEmoValues, mouthEmoValuesStart, transitionProgress, 6);
+			transitionProgress += Time.deltaTime * 5f;
 			yield return null;
 		}
 		while (talk) {
 			yield return null;
 		}
-		transitionProgress2 = 0f;
+		transitionProgress = 0f;
 		// mouthEmoValuesStart still holds the weights saved before the cut, and these become the
 		// restore target. Only after that is Start refilled with the current cut weights.
 		for (int k = 0; k < mouthEmoValuesStart.Length; k++) {
@@ -589,9 +589,9 @@ public class ActorControl : MonoBehaviour {
 		for (int l = 0; l < mouthEmoValuesStart.Length; l++) {
 			mouthEmoValuesStart [l] = animMouth.GetLayerWeight (l + 6);
 		}
-		while (transitionProgress2 < 1.01f) {
-			SetEmoLayers (animMouth, mouthEmoValues, mouthEmoValuesStart, transitionProgress2, 6);
-			transitionProgress2 += Time.deltaTime * 5f;
+		while (transitionProgress < 1.01f) {
+			SetEmoLayers (animMouth, mouthEmoValues, mouthEmoValuesStart, transitionProgress, 6);
+			transitionProgress += Time.deltaTime * 5f;
 			yield return null;
 		}
 		StopCoroutine ("NaturalMovement");
@@ -634,25 +634,25 @@ public class ActorControl : MonoBehaviour {
 			}
 			float changeValue = 0f;
 			changeValue = ((!(UnityEngine.Random.Range (0f, 1f) >= 0.5f)) ? UnityEngine.Random.Range (-0.2f, -0.05f) : UnityEngine.Random.Range (0.05f, 0.2f));
-			for (int activateLayerIndex3 = 0; activateLayerIndex3 < eyesEmoValuesStart.Length; activateLayerIndex3++) {
+			for (int eyesIndex = 0; eyesIndex < eyesEmoValuesStart.Length; eyesIndex++) {
 				// Only layers that are visible now (above 0.01) are jittered, which keeps the
 				// wobble from switching on inactive layers.
-				if (!(eyesEmoValuesStart [activateLayerIndex3] <= 0.01f)) {
-					eyesEmoValues [activateLayerIndex3] = Mathf.Clamp (eyesEmoValuesTemp [activateLayerIndex3] + changeValue, 0f, 1f);
+				if (!(eyesEmoValuesStart [eyesIndex] <= 0.01f)) {
+					eyesEmoValues [eyesIndex] = Mathf.Clamp (eyesEmoValuesTemp [eyesIndex] + changeValue, 0f, 1f);
 				}
 			}
-			for (int activateLayerIndex2 = 0; activateLayerIndex2 < browsEmoValuesStart.Length; activateLayerIndex2++) {
-				if (!(browsEmoValuesStart [activateLayerIndex2] <= 0.01f)) {
-					browsEmoValues [activateLayerIndex2] = Mathf.Clamp (browsEmoValuesTemp [activateLayerIndex2] + changeValue, 0f, 1f);
+			for (int browsIndex = 0; browsIndex < browsEmoValuesStart.Length; browsIndex++) {
+				if (!(browsEmoValuesStart [browsIndex] <= 0.01f)) {
+					browsEmoValues [browsIndex] = Mathf.Clamp (browsEmoValuesTemp [browsIndex] + changeValue, 0f, 1f);
 				}
 			}
 			if (!talk) {
-				for (int activateLayerIndex = 0; activateLayerIndex < mouthEmoValuesStart.Length; activateLayerIndex++) {
-					if (!(mouthEmoValuesStart [activateLayerIndex] <= 0.01f)) {
+				for (int mouthIndex = 0; mouthIndex < mouthEmoValuesStart.Length; mouthIndex++) {
+					if (!(mouthEmoValuesStart [mouthIndex] <= 0.01f)) {
 						// The last mouth slot, when active, moves the other way at three times the
 						// amount. For example, a change of +0.1 lowers it by 0.3. Other slots move
 						// by the change itself. All results are clamped to 0 to 1.
-						mouthEmoValues [activateLayerIndex] = ((activateLayerIndex != mouthEmoValuesStart.Length - 1 || !(mouthEmoValues [activateLayerIndex] > 0.01f)) ? Mathf.Clamp (mouthEmoValuesTemp [activateLayerIndex] + changeValue, 0f, 1f) : Mathf.Clamp (mouthEmoValuesTemp [activateLayerIndex] - changeValue * 3f, 0f, 1f));
+						mouthEmoValues [mouthIndex] = ((mouthIndex != mouthEmoValuesStart.Length - 1 || !(mouthEmoValues [mouthIndex] > 0.01f)) ? Mathf.Clamp (mouthEmoValuesTemp [mouthIndex] + changeValue, 0f, 1f) : Mathf.Clamp (mouthEmoValuesTemp [mouthIndex] - changeValue * 3f, 0f, 1f));
 					}
 				}
 			}

@@ -45,12 +45,12 @@ public class ActorManager : MonoBehaviour
 	void Start ()
 	{
 		dicActors = new Dictionary<string, GameObject> ();
-		Transform trThisBook = GameObject.Find ("Canvas/Panel/Talk").transform;
+		Transform trTalk = GameObject.Find ("Canvas/Panel/Talk").transform;
 
 		// Only actors that have a matching "Actor_<key>" child under Talk are registered; data
 		// entries without one are skipped, and later lookups by that key will throw.
 		foreach (var item in GlobalVariables.storyBook.dicActorsData.Keys) {
-			Transform trActor = trThisBook.Find ("Actor_" + item);
+			Transform trActor = trTalk.Find ("Actor_" + item);
 			if (trActor) {
 				dicActors.Add (item, trActor.gameObject);
 			}
@@ -111,7 +111,7 @@ public class ActorManager : MonoBehaviour
 						dicActors [key].transform.GetChild (0).GetChild (0).GetComponent<Animator> ().Play ("Neutral", 0, UnityEngine.Random.Range(0f, 1f));
 					}
 
-					StartCoroutine ("Test");
+					StartCoroutine ("ResetTextBoxOpen");
 				}
 			} else {
 				_menuManager.PlayStopSingleAnimaton (dicActors [key].GetComponent<Animator> ());
@@ -134,7 +134,7 @@ public class ActorManager : MonoBehaviour
 		currentActor = name; 
 	}
 
-	IEnumerator Test ()
+	IEnumerator ResetTextBoxOpen ()
 	{
 		yield return new UnityEngine.WaitForSeconds (0.05f);
 		_menuManager.PlayStopSingleAnimaton (_storyManager._textBox.GetComponent<Animator> ());

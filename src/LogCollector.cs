@@ -165,12 +165,12 @@ public class LogCollector : MonoBehaviour
 	{
 		int numberOfLogs = logsPaths.Length;
 
-		string intToStringConvertion = "0";
+		string zeroPadding = "0";
 
 		// Pads to two digits only for the next numbers 1 to 9, e.g. logNumber 3 writes "Log
 		// 04.txt" and 9 writes "Log 10".
 		if (logNumber >= 9) {
-			intToStringConvertion = string.Empty;
+			zeroPadding = string.Empty;
 		} 
 
 		log = InsertSessionEnded (log);
@@ -178,10 +178,10 @@ public class LogCollector : MonoBehaviour
 		// With 5 files present, the first listed file is deleted before writing, so the folder
 		// holds at most 5 logs.
 		if (numberOfLogs < 5) {
-			File.WriteAllText (applicationDataPath + FOLDERNAME + LOGNAME + intToStringConvertion + (logNumber + 1) + TEXTEXTENSION, log.ToString ());
+			File.WriteAllText (applicationDataPath + FOLDERNAME + LOGNAME + zeroPadding + (logNumber + 1) + TEXTEXTENSION, log.ToString ());
 		} else {
 			File.Delete (logsPaths [0]);
-			File.WriteAllText (applicationDataPath + FOLDERNAME + LOGNAME + intToStringConvertion + (logNumber + 1) + TEXTEXTENSION, log.ToString ());
+			File.WriteAllText (applicationDataPath + FOLDERNAME + LOGNAME + zeroPadding + (logNumber + 1) + TEXTEXTENSION, log.ToString ());
 		}
 	}
 	#endregion

@@ -580,57 +580,57 @@ public class StoryManager : MonoBehaviour
     
 	public void MomentAnimation()
 	{
-		GameObject foundPhoto = GameObject.Find("Canvas/Panel/Talk/Moment");
-		foundPhoto.SetActive(true);
+		GameObject moment = GameObject.Find("Canvas/Panel/Talk/Moment");
+		moment.SetActive(true);
 		if (GlobalVariables.autoStory)
 		{
 			// Only the latest moment is kept in gm; a second one shown within a second leaves the
 			// first one active.
-			gm = foundPhoto;
+			gm = moment;
 			Invoke("TurnOfMomentAfter", 1f);
 		}
 	}
     
 	public void Moment2Animation()
 	{
-		GameObject foundPhoto = GameObject.Find("Canvas/Panel/Talk/Moment2");
-		foundPhoto.SetActive(true);
+		GameObject moment = GameObject.Find("Canvas/Panel/Talk/Moment2");
+		moment.SetActive(true);
 		if (GlobalVariables.autoStory)
 		{
-			gm = foundPhoto;
+			gm = moment;
 			Invoke("TurnOfMomentAfter", 1f);
 		}
 	}
     
 	public void Moment3Animation()
 	{
-		GameObject foundPhoto = GameObject.Find("Canvas/Panel/Talk/Moment3");
-		foundPhoto.SetActive(true);
+		GameObject moment = GameObject.Find("Canvas/Panel/Talk/Moment3");
+		moment.SetActive(true);
 		if (GlobalVariables.autoStory)
 		{
-			gm = foundPhoto;
+			gm = moment;
 			Invoke("TurnOfMomentAfter", 1f);
 		}
 	}
     
 	public void Moment4Animation()
 	{
-		GameObject foundPhoto = GameObject.Find("Canvas/Panel/Talk/Moment4");
-		foundPhoto.SetActive(true);
+		GameObject moment = GameObject.Find("Canvas/Panel/Talk/Moment4");
+		moment.SetActive(true);
 		if (GlobalVariables.autoStory)
 		{
-			gm = foundPhoto;
+			gm = moment;
 			Invoke("TurnOfMomentAfter", 1f);
 		}
 	}
     
 	public void Moment5Animation()
 	{
-		GameObject foundPhoto = GameObject.Find("Canvas/Panel/Talk/Moment5");
-		foundPhoto.SetActive(true);
+		GameObject moment = GameObject.Find("Canvas/Panel/Talk/Moment5");
+		moment.SetActive(true);
 		if (GlobalVariables.autoStory)
 		{
-			gm = foundPhoto;
+			gm = moment;
 			Invoke("TurnOfMomentAfter", 1f);
 		}
 	}
@@ -651,11 +651,11 @@ public class StoryManager : MonoBehaviour
 
 	public void MomentAnimationShare()
 	{
-		GameObject foundPhoto = GameObject.Find("Canvas/Panel/Talk/MomentShare");
-		foundPhoto.SetActive(true);
+		GameObject moment = GameObject.Find("Canvas/Panel/Talk/MomentShare");
+		moment.SetActive(true);
 		if (GlobalVariables.autoStory)
 		{
-			gm = foundPhoto;
+			gm = moment;
 			Invoke("TurnOfMomentAfter", 1f);
 		}
 	}
