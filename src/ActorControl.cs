@@ -632,8 +632,7 @@ public class ActorControl : MonoBehaviour {
 			for (int c = 0; c < mouthEmoValuesStart.Length; c++) {
 				mouthEmoValuesStart [c] = animMouth.GetLayerWeight (c + 6);
 			}
-			float changeValue = 0f;
-			changeValue = ((!(UnityEngine.Random.Range (0f, 1f) >= 0.5f)) ? UnityEngine.Random.Range (-0.2f, -0.05f) : UnityEngine.Random.Range (0.05f, 0.2f));
+			float changeValue = ((!(UnityEngine.Random.Range (0f, 1f) >= 0.5f)) ? UnityEngine.Random.Range (-0.2f, -0.05f) : UnityEngine.Random.Range (0.05f, 0.2f));
 			for (int eyesIndex = 0; eyesIndex < eyesEmoValuesStart.Length; eyesIndex++) {
 				// Only layers that are visible now (above 0.01) are jittered, which keeps the
 				// wobble from switching on inactive layers.

@@ -374,11 +374,11 @@ public class ActorManager : MonoBehaviour
 		}
 		RectTransform tClockHand =  tClock.Find ("mala").GetComponent<RectTransform> ();
 		tClockHand.localRotation = new Quaternion (0, 0, 0, 0);
-		tClockHand.Rotate (new Vector3 (0, 0, (360 - ((float)30 * ((float)h + (float)min / (float)60)))));
+		tClockHand.Rotate (new Vector3 (0, 0, (360 - 30f * (h + min / 60f))));
 
 		tClockHand = tClock.Find ("velika").GetComponent<RectTransform> ();
 		tClockHand.localRotation = new Quaternion (0, 0, 0, 0);
-		tClockHand.Rotate (new Vector3 (0, 0, (360 - ((float)6 * (float)min))));		
+		tClockHand.Rotate (new Vector3 (0, 0, (360 - 6f * min)));		
 	}
 
 	public void AnimationClock (bool onOff)

@@ -64,7 +64,7 @@ public class AnimationEventController : MonoBehaviour {
 
 	public void SetActiveCurrentActor (int isShow)
 	{
-		_actorManager.ShowCurrentActor (isShow == 1 ? true : false);
+		_actorManager.ShowCurrentActor (isShow == 1);
 	}
 
 	public void SoundOn (string clip)

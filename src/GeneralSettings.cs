@@ -192,7 +192,7 @@ public class GeneralSettings : MonoBehaviour
         if (www.error == null)
         {
             // Kept as the raw response text; it stays empty until a request succeeds.
-            downloadedXmlVersion = www.text + "";
+            downloadedXmlVersion = www.text;
             www.Dispose();
         }
         else

@@ -439,8 +439,7 @@ public static class GlobalVariables {
 		TextGenerator gen = new TextGenerator(textToFix.Length);
 		
 		// Generates lines according to the given text and text generation settings
-		Vector2 extents = rectSize;		
-		gen.Populate(textToFix, textComp.GetGenerationSettings(extents));
+		gen.Populate(textToFix, textComp.GetGenerationSettings(rectSize));
 		// Rebuilds the text with explicit newlines at the line starts Unity's generator found for
 		// this rect and Text settings; text that fits on one line is returned as is.
 		if( gen.lineCount > 1)
@@ -463,7 +462,6 @@ public static class GlobalVariables {
 
     public static Texture2D GetTexture2D(string texName)
     {
-        Texture2D tempTex = (Texture2D) Resources.Load("Textures/" + texName);
-        return tempTex;
+        return (Texture2D) Resources.Load("Textures/" + texName);
     }
 }

@@ -75,8 +75,7 @@ public class LogCollector : MonoBehaviour
 
 	public  byte[] CalculateBytes ()
 	{
-		byte[] bytesLog = Encoding.ASCII.GetBytes (BuildLog ());
-		return bytesLog;
+		return Encoding.ASCII.GetBytes (BuildLog ());
 	}
 
 	public  void DeleteLogFolder ()
@@ -95,11 +94,7 @@ public class LogCollector : MonoBehaviour
 
 		if (numberOfLogs > 0) {
 			for (int i = 0; i < numberOfLogs; i++) {
-				if (i == 0) {
-					allLogs.Append (File.ReadAllText (logsPaths [i]));
-				} else {
-					allLogs.Append (File.ReadAllText (logsPaths [i]));
-				}
+				allLogs.Append (File.ReadAllText (logsPaths [i]));
 			}
 			log = InsertSessionEnded (log);
 			allLogs.Append (log);

@@ -51,8 +51,7 @@ public class RewardAndInterstitialAds : MonoBehaviour
         GlobalVariables.storyBook.SetChapterUnlockAtIndex(chapterToReward);
 
         // Requires an object named "Canvas" that carries a ScenaControler.
-        Transform canvas = GameObject.Find("Canvas").GetComponent<Transform>();
-        ScenaControler scenaController = canvas.GetComponent<ScenaControler>();
+        ScenaControler scenaController = GameObject.Find("Canvas").GetComponent<ScenaControler>();
 
         scenaController.RefreshChapterInterface();
 
@@ -69,8 +68,7 @@ public class RewardAndInterstitialAds : MonoBehaviour
         int chapterToReward = PlayerPrefs.GetInt("ChapterInApp");
         GlobalVariables.storyBook.SetChapterUnlockAtIndex(chapterToReward);
 
-        Transform canvas = GameObject.Find("Canvas").GetComponent<Transform>();
-        ScenaControler scenaController = canvas.GetComponent<ScenaControler>();
+        ScenaControler scenaController = GameObject.Find("Canvas").GetComponent<ScenaControler>();
 
         scenaController.RefreshChapterInterface();
     }

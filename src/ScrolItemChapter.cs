@@ -31,7 +31,7 @@ public class ScrolItemChapter : ScrollItem<StoryChapter>
     /// </summary>
     public override void OnClick()
     {
-        switch ((GlobalEnum.ChapterStatus)data.state)
+        switch (data.state)
         {
             case GlobalEnum.ChapterStatus.Unlock:
                 SoundManager.PlayClickInterface();
@@ -115,7 +115,7 @@ public class ScrolItemChapter : ScrollItem<StoryChapter>
         // chapterText is cached because OnStatusChange writes it back into the button. Arabic text
         // goes through FixArabic before display. The End state keeps the previous chapterText and
         // only replaces the chapter name.
-        if ((GlobalEnum.ChapterStatus)data.state != GlobalEnum.ChapterStatus.inApp && (GlobalEnum.ChapterStatus)data.state != GlobalEnum.ChapterStatus.End)
+        if (data.state != GlobalEnum.ChapterStatus.inApp && data.state != GlobalEnum.ChapterStatus.End)
         {
             if (GlobalVariables.playerLanguage == "_ar")
             {
@@ -130,7 +130,7 @@ public class ScrolItemChapter : ScrollItem<StoryChapter>
 
             }
         }
-        else if ((GlobalEnum.ChapterStatus)data.state == GlobalEnum.ChapterStatus.inApp)
+        else if (data.state == GlobalEnum.ChapterStatus.inApp)
         {
             if (GlobalVariables.playerLanguage == "_ar")
             {
@@ -145,7 +145,7 @@ public class ScrolItemChapter : ScrollItem<StoryChapter>
 
             }
         }
-        else if ((GlobalEnum.ChapterStatus)data.state == GlobalEnum.ChapterStatus.End)
+        else if (data.state == GlobalEnum.ChapterStatus.End)
         {
             if (GlobalVariables.playerLanguage == "_ar")
             {
@@ -169,7 +169,7 @@ public class ScrolItemChapter : ScrollItem<StoryChapter>
     /// </summary>
     public void OnStatusChange()
     {
-        switch ((GlobalEnum.ChapterStatus)data.state)
+        switch (data.state)
         {
             case GlobalEnum.ChapterStatus.Unlock:
                 button.transform.Find("Chapter_Img").GetComponent<Image>().material = null;
@@ -257,7 +257,6 @@ public class ScrolItemChapter : ScrollItem<StoryChapter>
         // Seconds left until the chapter opens; zero or less means the wait is over.
         int durationInSeconds = notificationLogic.CheckChapterTime(data.name);
 
-        durationInSeconds = notificationLogic.CheckChapterTime(data.name);
         // Once time is up, the chapter is unlocked and OnStatusChange redraws the item for its new
         // state.
         if (durationInSeconds <= 0)
@@ -271,7 +270,7 @@ public class ScrolItemChapter : ScrollItem<StoryChapter>
 
             // The slider shows the elapsed fraction: 1800 s left of 7200 s gives 1 - 0.25 = 0.75.
             // It is floored at 0.05 so the bar never looks empty.
-            float sliderValue = 1 - ((float)durationInSeconds / (float)notificationLogic.GetChapterDurationInSeconds(data.name));
+            float sliderValue = 1 - ((float)durationInSeconds / notificationLogic.GetChapterDurationInSeconds(data.name));
             sliderValue = sliderValue < 0.05f ? 0.05f : sliderValue;
             button.transform.Find("Slider").GetComponent<Slider>().value = sliderValue;
             // The countdown is mirrored into the purchase menu only while that menu is open.

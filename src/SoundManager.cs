@@ -42,7 +42,7 @@ public class SoundManager : MonoBehaviour
             // On first launch there is no key, so sound starts on and that default is saved.
             if (PlayerPrefs.HasKey("SoundOn"))
             {
-                soundOn = (PlayerPrefs.GetInt("SoundOn") == 0) ? false : true;
+                soundOn = PlayerPrefs.GetInt("SoundOn") != 0;
                 CheckBackgroundMusic();
             }
             else

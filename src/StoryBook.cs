@@ -225,27 +225,25 @@ public class StoryBook
 
     public void SetChapterFreeToUnlock(int index)
     {
-        GlobalEnum.ChapterStatus freeToUnlock = GlobalEnum.ChapterStatus.FreeToUnlock;
         // Only a chapter still in Lock moves on; unlocked or bought chapters keep their state.
         if (index < listChapter.Count)
         {
             if( listChapter[index].state == GlobalEnum.ChapterStatus.Lock)
             {
-				listChapter[index].state = freeToUnlock;
-            	GlobalVariables.SetChapterStatus(index,  freeToUnlock);
+				listChapter[index].state = GlobalEnum.ChapterStatus.FreeToUnlock;
+            	GlobalVariables.SetChapterStatus(index,  GlobalEnum.ChapterStatus.FreeToUnlock);
 			}
         }
     }
 
     public void SetChapterFreeToBuy(int index)
     {
-        GlobalEnum.ChapterStatus freeToBuy = GlobalEnum.ChapterStatus.inApp;
         if (index < listChapter.Count)
         {
             if( listChapter[index].state == GlobalEnum.ChapterStatus.Lock)
             {
-				listChapter[index].state = freeToBuy;
-            	GlobalVariables.SetChapterStatus(index,  freeToBuy);
+				listChapter[index].state = GlobalEnum.ChapterStatus.inApp;
+            	GlobalVariables.SetChapterStatus(index,  GlobalEnum.ChapterStatus.inApp);
 			}
         }
     }
@@ -370,6 +368,6 @@ public class ActorData
 		clothes = "Default";
 		hair = "Straight";
 		makeUp = "NoMakeUp";
-		isAnima2D = isAnim == 1? true:false;
+		isAnima2D = isAnim == 1;
 	}
 }
