@@ -40,15 +40,11 @@ public class AplicationOptionController : MonoBehaviour
 	}    
 
 	/// <summary>
-	/// The saved language key is read but not used; the button is found by
-	/// GlobalVariables.playerLanguage, which must match a child name of btnLanguageHolder.
+	/// The button is found by GlobalVariables.playerLanguage, which must match a child name of
+	/// btnLanguageHolder.
 	/// </summary>
 	void SetStartLanguage ()
 	{
-		string lng = "_en";
-		if (PlayerPrefs.HasKey ("choosenLanguage")) {
-			lng = PlayerPrefs.GetString ("choosenLanguage");
-		}
 		GameObject btnUni = btnLanguageHolder.Find (GlobalVariables.playerLanguage).gameObject;
 		SetLanguage (btnUni);
 	}
